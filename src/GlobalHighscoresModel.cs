@@ -47,6 +47,10 @@ namespace Cynevik {
         /// </summary>
         IEnumerator FetchScores() {
             string url = string.Format( fetchURL, page );
+            // The HIGHSCORES_URL setting points the game at another server, such as one on this machine.
+            string server = Environment.GetEnvironmentVariable( "HIGHSCORES_URL" );
+            if ( server != null )
+                url = server.TrimEnd( '/' ) + new Uri( url ).PathAndQuery;
             WWW request  = new WWW( url );
             yield return request;
             string json = request.text;

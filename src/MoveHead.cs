@@ -90,6 +90,7 @@ namespace Cynevik
         {
             float dogTubeSpeed = dogTube.speedMultiplier;
             HandleInput(dogTubeSpeed);
+            Move(dogTubeSpeed);
 
             // Animation
             animator.SetFloat(Animations.Dog.Param_Run, run);
@@ -159,6 +160,20 @@ namespace Cynevik
         {
             yield return new WaitForSeconds(wait);
             gameManager.SpawnFood(gameManager.donutPrefab, SUGAR_RUSH_LENGTH);
+        }
+
+        /// <summary>
+        /// With no root motion from the animation, the head moves itself: forward by SPEED a frame
+        /// times the tube's speed, turning up to ROTATION_SPEED degrees a frame by the Direction
+        /// parameter (0.5 is straight ahead). It stops with the tube after a collision.
+        /// </summary>
+        void Move(float speed)
+        {
+            if (!dogTube.move)
+                return;
+            float turn = (animator.GetFloat(Animations.Dog.Param_Direction) - 0.5f) * 2;
+            tf.rotation = Quaternion.AngleAxis(turn * ROTATION_SPEED, Vector3.up) * tf.rotation;
+            tf.position += tf.forward * SPEED * speed;
         }
 
         void HandleInput(float speed)
