@@ -21,6 +21,7 @@ namespace Cynevik.Player
             var manager = managerObj.Add<GameManager>();
             manager.audioPlayer = audio;
             manager.levelBounds = new Rect(-30, -30, 60, 60);
+            manager.throwMargin = 10;
             manager.donutPrefab = Food("Donut", typeof(EatDonut), "Donut Eaten");
             manager.iceCreamPrefab = Food("IceCream", typeof(EatIceCream), "Ice Cream Eaten");
             manager.propellerHatPrefab = PropellerHat();
@@ -30,7 +31,7 @@ namespace Cynevik.Player
             announcer.Add<Image>();
             var announcerStates = new RuntimeAnimatorController();
             announcerStates.AddState("Idle", 1, behaviours: typeof(AnnouncerBehaviour));
-            announcerStates.AddState("Animate", 2, next: "Idle");
+            announcerStates.AddState("Animate", 3, next: "Idle");
             announcerStates.AddTransition("Animate", "Animate", "Idle");
             announcer.Add<Animator>(a => a.runtimeAnimatorController = announcerStates);
             announcer.Add<Announcer>(a => { a.sugarRush = sugarRush; a.animationCount = 1; });

@@ -25,10 +25,7 @@ namespace Cynevik
             get
             {
                 skin.BakeMesh(baked);
-                var result = baked.vertices;
-                for (int i = 0; i < result.Length; ++i)
-                    result[i] = tf.TransformPoint(result[i]);
-                return result;
+                return ToWorld(baked.vertices, tf.TransformPoint);
             }
         }
 
@@ -37,11 +34,15 @@ namespace Cynevik
             get
             {
                 skin.BakeMesh(baked);
-                var result = baked.normals;
-                for (int i = 0; i < result.Length; ++i)
-                    result[i] = tf.TransformDirection(result[i]);
-                return result;
+                return ToWorld(baked.normals, tf.TransformDirection);
             }
+        }
+
+        static Vector3[] ToWorld(Vector3[] local, System.Func<Vector3, Vector3> toWorld)
+        {
+            for (int i = 0; i < local.Length; ++i)
+                local[i] = toWorld(local[i]);
+            return local;
         }
     }
 }

@@ -24,7 +24,7 @@ public static class HighscoresServer
         var url = args.Length > 0 ? args[0] : "http://127.0.0.1:8642/";
         var data = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "scores.json");
         Start(url, data);
-        Console.WriteLine("highscores on " + url);
+        Console.Error.WriteLine("highscores on " + url);
         Task.Delay(-1).Wait();
         return 0;
     }
