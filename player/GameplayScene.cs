@@ -72,7 +72,7 @@ namespace Cynevik.Player
             var rear = Obj("DogRear", null, 0, 0, -5.2f);
             var rearStates = new RuntimeAnimatorController();
             rearStates.AddState("Idle", 1);
-            rearStates.AddState("Extend", 0.5f, next: "Idle").events.Add(new System.Collections.Generic.KeyValuePair<float, string>(0.3f, "PlayExtensionSound"));
+            rearStates.AddState("Extend", 0.5f, next: "Idle").AddEvent(0.3f, "PlayExtensionSound");
             rearStates.AddState("Collide", 1);
             rearStates.AddTransition("Extend", "Extend");
             rearStates.AddTransition("Collide", "Collide");
@@ -139,7 +139,7 @@ namespace Cynevik.Player
             var food = Obj(tag, tag: tag).AsPrefab();
             var states = new RuntimeAnimatorController();
             states.AddState("Idle", 1);
-            states.AddState("Being Eaten", 1, "FoodBeingEaten", eatenState, typeof(FoodBehaviour));
+            states.AddState("Being Eaten", 1, "FoodBeingEaten", eatenState, typeof(FoodBehaviour)).AddEvent(0.5f, "StartDogExtension");
             states.AddState(eatenState, 1, "FoodEaten");
             states.AddTransition("Item Collected", "Being Eaten");
             Item(food, states);

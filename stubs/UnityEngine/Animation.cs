@@ -22,6 +22,8 @@ namespace UnityEngine
         public readonly List<Type> behaviours = new List<Type>();
         /// <summary>Methods sent to the object's components at a normalized time.</summary>
         public readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+
+        public void AddEvent(float normalizedTime, string function) { events.Add(new KeyValuePair<float, string>(normalizedTime, function)); }
     }
 
     /// <summary>The plain controller: the first state is the default one.</summary>
