@@ -94,9 +94,7 @@ namespace UnityEngine
             floats[id] = dampTime <= 0 ? value : value + (GetFloat(id) - value) * Mathf.Exp(-deltaTime / dampTime);
         }
 
-        public bool GetBool(int id) { return bools.TryGetValue(id, out var v) && v; }
         public void SetBool(int id, bool value) { bools[id] = value; }
-        public int GetInteger(int id) { return ints.TryGetValue(id, out var v) ? v : 0; }
         public void SetInteger(int id, int value) { ints[id] = value; }
         public void SetTrigger(int id) { triggers.Add(id); }
 

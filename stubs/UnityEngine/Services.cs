@@ -112,7 +112,6 @@ namespace UnityEngine
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
-        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
     }
 
     /// <summary>Reads an asset from the project's data files: Resources/NAME.json beside the program.</summary>
@@ -172,7 +171,6 @@ namespace UnityEngine
 
         public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
-        public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
 
         public override bool keepWaiting
         {
@@ -198,7 +196,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     /// <summary>Plain physics: rigidbodies move by their velocity under gravity, and a trigger
@@ -217,8 +214,7 @@ namespace UnityEngine
                     {
                         if (c is Rigidbody rb && !rb.isKinematic)
                         {
-                            if (rb.useGravity)
-                                rb.velocity += gravity * dt;
+                            rb.velocity += gravity * dt;
                             rb.transform.position += rb.velocity * dt;
                         }
                         else if (c is SphereCollider sc)
