@@ -33,6 +33,7 @@ namespace Cynevik.Player
             Engine.RegisterScene("Gameplay", GameplayScene.Build);
             Application.LoadLevel("MainMenu");
             Engine.Settle();
+            Engine.StartNew();
         }
 
         /// <summary>Runs one command; false once the player ends.</summary>
@@ -57,6 +58,7 @@ namespace Cynevik.Player
                     else
                         button.onClick.Invoke();
                     Engine.Settle();
+                    Engine.StartNew();
                     break;
                 case "type":
                     var args = rest.Split(' ', 2);
@@ -66,6 +68,7 @@ namespace Cynevik.Player
                     else
                         field.text = args.Length > 1 ? args[1] : "";
                     Engine.Settle();
+                    Engine.StartNew();
                     break;
                 case "key":
                     Input.PressKey(rest);

@@ -61,13 +61,13 @@ namespace Cynevik.Tests
         public void TheNameDialogTrimsAndLowersTheNameAndSavesItOnlyOnOk()
         {
             var game = new Game();
-            var shown = game.Run("click Settings", "frames 1", "type Name   Rex ", "show");
+            var shown = game.Run("click Settings", "type Name   Rex ", "show");
             Assert.Contains("OK: text \"OK\"; image Button fill 1.00; button\n", shown);
             Assert.Contains("OK: text \"OK\"; image Button fill 1.00; button, not interactable", game.Run("type Name   ", "show"));
             Assert.DoesNotContain("SettingsDialog", game.Run("type Name  Rex", "click OK", "show"));
             Assert.Equal("rex", Services.preferences.playerName);
 
-            Assert.Contains("Name: input \"rex\"", game.Run("click Settings", "frames 1", "show"));
+            Assert.Contains("Name: input \"rex\"", game.Run("click Settings", "show"));
             Assert.DoesNotContain("NameLabel", game.Run("type Name Max", "click Cancel", "show"));
             Assert.Equal("rex", Services.preferences.playerName);
         }
@@ -76,8 +76,8 @@ namespace Cynevik.Tests
         public void ASavedNameIsThereWhenTheProgramStartsAgain()
         {
             var data = Path.Combine(Game.dataPath, "restart");
-            Play(data, "click Settings", "frames 1", "type Name Bella", "click OK", "quit");
-            Assert.Contains("Name: input \"bella\"", Play(data, "click Settings", "frames 1", "show"));
+            Play(data, "click Settings", "type Name Bella", "click OK", "quit");
+            Assert.Contains("Name: input \"bella\"", Play(data, "click Settings", "show"));
         }
 
         static string Play(string data, params string[] commands)
