@@ -53,7 +53,6 @@ namespace Cynevik.Tests
             return Engine.objects.Where(g => g.name == name && g.activeInHierarchy).ToList();
         }
 
-
         /// <summary>Runs the frames turning left all the time: the dog circles in place.</summary>
         public void Circle(int frames)
         {
