@@ -41,7 +41,7 @@ namespace Cynevik
 
         private static bool IsValid(string name)
         {
-            return (name != string.Empty);
+            return !string.IsNullOrEmpty(name);
         }
 
         /// <summary>

@@ -51,8 +51,13 @@ namespace Cynevik {
             string server = Environment.GetEnvironmentVariable( "HIGHSCORES_URL" );
             if ( server != null )
                 url = server.TrimEnd( '/' ) + new Uri( url ).PathAndQuery;
-            WWW request  = new WWW( url );
+            using WWW request  = new WWW( url );
             yield return request;
+            // A failed download leaves the list as it was.
+            if ( request.error != null ) {
+                Debug.LogError( request.error );
+                yield break;
+            }
             string json = request.text;
             scores  = HighScores.Load( json );
             base.UpdateView();

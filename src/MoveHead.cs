@@ -45,6 +45,9 @@ namespace Cynevik
         float _run;
 
         bool _fly;
+
+        /// <summary>Sugar rushes still running.</summary>
+        int sugarRushes;
         #endregion
 
         #region Properties
@@ -115,6 +118,7 @@ namespace Cynevik
 
         IEnumerator SugarRush()
         {
+            sugarRushes++;
             // Ten donuts spaced 0.2 s apart, so the last spawns 1.8 s into the rush; each lives
             // for the rush length.
             for (int i = 0; i < 10; i++)
@@ -152,8 +156,9 @@ namespace Cynevik
                 time += Time.deltaTime;
             }
 
-            // Music fades back to track 0 when the rush ends.
-            gameManager.audioPlayer.CrossfadeMusic(0, duration: 1);
+            // Music fades back to track 0 when the last running rush ends.
+            if (--sugarRushes == 0)
+                gameManager.audioPlayer.CrossfadeMusic(0, duration: 1);
         }
 
         IEnumerator SpawnDonut(float wait)

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using UnityEngine;
 using Xunit;
 
 namespace Cynevik.Tests
@@ -37,6 +38,11 @@ namespace Cynevik.Tests
                 shown = game.Run("click Next", "click Next", "click Next", "click Next", "frames 2", "show");
                 Assert.Contains("PageCounter: text \"5 / 5\"", shown);
                 Assert.Contains("Name1: text \"\"", shown);
+
+                server.Stop();
+                shown = game.Run("click Previous", "frames 2", "show");
+                Assert.Empty(Engine.errors);
+                Assert.Contains("PageCounter: text \"5 / 5\"", shown);
                 Assert.Contains("scene MainMenu", game.Run("click Back"));
             }
             finally

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -76,6 +77,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
+        public static void LogError(object message) { Console.Error.WriteLine(message); }
 
         public static void LogException(Exception exception)
         {
@@ -162,15 +164,25 @@ namespace UnityEngine
 
     /// <summary>A real HTTP GET. The frame that waits for it blocks until the answer is in (at most
     /// ten seconds), so a fetch takes one frame however fast the frames run.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        readonly CancellationTokenSource cancel = new CancellationTokenSource();
         readonly Task<string> task;
 
-        public WWW(string url) { task = client.GetStringAsync(url); }
+        public WWW(string url) { task = client.GetStringAsync(url, cancel.Token); }
 
         public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
+        /// <summary>Null unless the finished request failed; then why it failed.</summary>
+        public string error { get { return !task.IsCompleted || task.IsCompletedSuccessfully ? null : task.Exception?.InnerException.Message ?? "The request was cancelled."; } }
+
+        /// <summary>Stops the request if it still runs and frees what it holds.</summary>
+        public void Dispose()
+        {
+            cancel.Cancel();
+            cancel.Dispose();
+        }
 
         public override bool keepWaiting
         {
