@@ -175,7 +175,15 @@ namespace UnityEngine
         public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
         /// <summary>Null unless the finished request failed; then why it failed.</summary>
-        public string error { get { return !task.IsCompleted || task.IsCompletedSuccessfully ? null : task.Exception?.InnerException.Message ?? "The request was cancelled."; } }
+        public string error
+        {
+            get
+            {
+                if (!task.IsCompleted || task.IsCompletedSuccessfully)
+                    return null;
+                return task.IsCanceled ? "The request was cancelled." : task.Exception.InnerException.Message;
+            }
+        }
 
         /// <summary>Stops the request if it still runs and frees what it holds.</summary>
         public void Dispose()
