@@ -42,7 +42,7 @@ namespace Cynevik
             PropellerHatBase hat = (item as PropellerHatBase);
             if (hat != null)
                 if (hat.activations == 1)
-                    StartCoroutine(Countdown((PropellerHatBase)item));
+                    StartCoroutine(Countdown(hat));
                 else if (hat.activations > 1)
                     HandleItemDepleted(hat);
         }

@@ -51,7 +51,6 @@ namespace Cynevik
         void TurnHeadTowardsClosestItem()
         {
             Vector3? nearestPointOfInterest = GetClosestPointOfInterest();
-            var headLayerCurrAnimStateInfo = animator.GetCurrentAnimatorStateInfo(Animations.Dog.Layer_Head);
             bool eating = IsEating();
 
             float dist;

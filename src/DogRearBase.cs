@@ -47,7 +47,7 @@ namespace Cynevik
 
 		public void StartCollision()
 		{
-			animator.SetTrigger((Animations.Dog.Trigger_Collide));
+			animator.SetTrigger(Animations.Dog.Trigger_Collide);
 		}
 
 		public void StartRearKick()

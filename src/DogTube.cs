@@ -177,7 +177,6 @@ namespace Cynevik
 
             Vector3 headHalfPoint = dogHeadMeshEnd.position;
             var deltaX = 0.11629632f;
-            Quaternion dogRotation = Quaternion.LookRotation(Vector3.forward);
 
             // Seeds a straight body trailing backward along -Z from the head, one point per
             // deltaX.
@@ -243,8 +242,6 @@ namespace Cynevik
         private void Move()
         {
             Vector3 headHalfPoint = dogHeadMeshEnd.position;
-            Vector3 rearEnd = dogRearMeshEnd.position;
-            float headHeight = dogHeadBase.height;
 
             // The head position is pushed every frame and the tail is popped, so the body follows
             // the head's path. While extending, the tail is kept and the body grows by one point
@@ -315,7 +312,6 @@ namespace Cynevik
         /// </summary>
         private void UpdateFlyingPoints()
         {
-            Vector3 headHalfPoint = dogHeadMeshEnd.position;
             float headHeight = dogHeadBase.height;
         
             var index = 0;
@@ -386,14 +382,14 @@ namespace Cynevik
         private void Extend(int additionalPoints)
         {
             var pointCount = points.Count;
-            var newPointCount = pointCount + this.newPointCount + additionalPoints;
-            var tubePointCount = GetTubePointCount(newPointCount);
+            var totalPointCount = pointCount + newPointCount + additionalPoints;
+            var tubePointCount = GetTubePointCount(totalPointCount);
             var newPoints = tube.points;
             System.Array.Resize(ref newPoints, tubePointCount);
             UpdateUVRect(tubePointCount);
             tube.points = newPoints;
             tube.radiuses = new float[tubePointCount];
-            this.newPointCount += additionalPoints;
+            newPointCount += additionalPoints;
 
             if (Extended != null)
             {
@@ -405,11 +401,9 @@ namespace Cynevik
         private void PrintLL(LinkedList<ControlPoint> list)
         {
             var sb = new System.Text.StringBuilder();
-            var index = 0;
             foreach (var controlPoint in points)
             {
                 sb.Append(controlPoint.pos).Append("\n");
-                index++;
             }
             Debug.Log(sb.ToString());
         }
@@ -440,7 +434,7 @@ namespace Cynevik
                 dogHeadBase = dogHead.GetComponent<DogHeadBase>();
             }
 
-            bool colld = CheckCollisions((head, point) =>
+            CheckCollisions((head, point) =>
             {
                 Gizmos.DrawLine(head, point);
             });
