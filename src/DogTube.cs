@@ -176,7 +176,7 @@ namespace Cynevik
             tube.radiuses = new float[tubePointCount];
 
             Vector3 headHalfPoint = dogHeadMeshEnd.position;
-            var deltaX = 0.11629632f;
+            var deltaX = MoveHead.SPEED;
 
             // Seeds a straight body trailing backward along -Z from the head, one point per
             // deltaX.

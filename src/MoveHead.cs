@@ -105,10 +105,10 @@ namespace Cynevik
         {
             if (itemTag == "IceCream")
             {
-                // Track 1 is restarted from the beginning before fading in over one second.
-                gameManager.audioPlayer.StopMusic(1);
-                gameManager.audioPlayer.PlayMusic(1);
-                gameManager.audioPlayer.CrossfadeMusic(1, duration: 1);
+                // The sugar rush track restarts from the beginning, then fades in over one second.
+                gameManager.audioPlayer.StopMusic(AudioPlayer.MUSIC_SUGAR_RUSH);
+                gameManager.audioPlayer.PlayMusic(AudioPlayer.MUSIC_SUGAR_RUSH);
+                gameManager.audioPlayer.CrossfadeMusic(AudioPlayer.MUSIC_SUGAR_RUSH, duration: 1);
 
                 announcer.Display(sugarRushSprite);
 
@@ -156,9 +156,9 @@ namespace Cynevik
                 time += Time.deltaTime;
             }
 
-            // Music fades back to track 0 when the last running rush ends.
+            // Music fades back to the gameplay track when the last running rush ends.
             if (--sugarRushes == 0)
-                gameManager.audioPlayer.CrossfadeMusic(0, duration: 1);
+                gameManager.audioPlayer.CrossfadeMusic(AudioPlayer.MUSIC_GAMEPLAY, duration: 1);
         }
 
         IEnumerator SpawnDonut(float wait)
